@@ -6,7 +6,7 @@ namespace UnityEngine
 	{
 		public float x, y;
 
-		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		internal Vector2(float x, float y) { this.x = x; this.y = y; }
 	}
 
 	public struct Vector3
@@ -14,8 +14,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-
-		public Vector3(float x, float y) : this(x, y, 0f) {}
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 
@@ -45,15 +43,13 @@ namespace UnityEngine
 		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
 
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-
-		public override string ToString() { return "(" + x.ToString("0.00") + ", " + y.ToString("0.00") + ", " + z.ToString("0.00") + ")"; }
 	}
 
 	public struct Quaternion
 	{
 		public float x, y, z, w;
 
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		internal static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
