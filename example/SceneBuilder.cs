@@ -86,14 +86,8 @@ public static class SceneBuilder
 		TruckWeapon mainGun = Gun(guns, "MainGun", 0f, 0.6f, bullet, new Vector3(0f, 1f, 0f), 0.05f);
 		mainGun.bShouldTrackTarget = true;
 		mainGun.ShotsPerBurst = 3;
-		TruckWeapon turret = Gun(guns, "ExtraTurret_01", -0.5f, 0.3f, bullet, new Vector3(-1f, 1f, 0f), 0.2f);
-		turret.bShouldTrackTarget = turret.bLimitedFireArc = true;
-		turret.AnglesToFireMultipleProjectilesFrom.AddRange(new float[] { -8f, 8f });
-		gunManager.ExtraTurret_01 = turret.gameObject;
-		turret = Gun(guns, "ExtraTurret_02", 0.5f, 0.3f, bullet, new Vector3(1f, 1f, 0f), 0.2f);
-		turret.bShouldTrackTarget = turret.bLimitedFireArc = true;
-		turret.AnglesToFireMultipleProjectilesFrom.AddRange(new float[] { -8f, 8f });
-		gunManager.ExtraTurret_02 = turret.gameObject;
+		gunManager.ExtraTurret_01 = Turret(guns, "ExtraTurret_01", -1f, bullet);
+		gunManager.ExtraTurret_02 = Turret(guns, "ExtraTurret_02", 1f, bullet);
 		gunManager.FlameThrower_01 = Gun(guns, "FlameThrower_01", -0.4f, 0.8f, flame, new Vector3(-0.3f, 1f, 0f), 0.3f).gameObject;
 		gunManager.FlameThrower_02 = Gun(guns, "FlameThrower_02", 0.4f, 0.8f, flame, new Vector3(0.3f, 1f, 0f), 0.3f).gameObject;
 		gunManager.RocketLawnchair_01 = Gun(guns, "RocketLawnchair_01", -0.6f, 0f, rocket, new Vector3(0f, 1f, 0f), 0.5f).gameObject;
@@ -229,6 +223,17 @@ public static class SceneBuilder
 		TireUpdate tire = Add<TireUpdate>(go);
 		tire.idleAnim = Anim("tire", 3, 0.05f);
 		tire.TrackPrefab = track;
+	}
+
+	/// <summary>
+	/// A tracking turret on one side whose arc faces up and out to that side, with two spread shots.
+	/// </summary>
+	static GameObject Turret(GameObject guns, string sName, float fSide, Projectile bullet)
+	{
+		TruckWeapon turret = Gun(guns, sName, 0.5f * fSide, 0.3f, bullet, new Vector3(fSide, 1f, 0f), 0.2f);
+		turret.bShouldTrackTarget = turret.bLimitedFireArc = true;
+		turret.AnglesToFireMultipleProjectilesFrom.AddRange(new float[] { -8f, 8f });
+		return turret.gameObject;
 	}
 
 	static TruckWeapon Gun(GameObject guns, string sName, float x, float y, Projectile shot, Vector3 vArc, float fCharge)
