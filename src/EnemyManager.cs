@@ -45,8 +45,8 @@ public class EnemyManager : MonoBehaviour {
 				continue;
 			}
 			
-			// Distance is measured from this manager's position, not from the caller's location.
-			float fCheckVal = (e.transform.position - transform.position).sqrMagnitude;
+			// Distance is measured from the caller's location.
+			float fCheckVal = (e.transform.position - vMyLocation).sqrMagnitude;
 			if (fCheckVal < fDistBetweenSqr) {
 				fDistBetweenSqr = fCheckVal;
 				closestEnemy = e;

@@ -43,7 +43,7 @@ public class EvlatroSpriteAnimator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Restarts from frame 0; the first frame is shown only after one FrameDelay elapses.
+	/// Restarts the animation; frame 0 is shown first, after one FrameDelay elapses.
 	/// </summary>
 	public void	SetAnimation(EvlatroAnim newAnim)
 	{
@@ -54,7 +54,7 @@ public class EvlatroSpriteAnimator : MonoBehaviour {
 			fTimer = currentAnimation.FrameDelay;
 		}
 
-		iFrameIndex = 0;
+		iFrameIndex = -1;
 
 		if (clip_animStart != null &&
 		    audioSource != null)

@@ -110,6 +110,8 @@ public class GameManager : MonoBehaviour {
 			fGameIsOverTimer += Time.deltaTime;
 		}
 		
+		fShowMessageTextureTimer -= Time.deltaTime;
+		
 		UpdateInput();
 		UpdateDebugGunCrap();
 		
@@ -294,9 +296,7 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		if (fShowMessageTextureTimer > 0f) {
-			// The message timer counts down inside OnGUI, so it also runs faster when OnGUI is
-			// called more than once per frame.
-			fShowMessageTextureTimer -= Time.deltaTime;
+			// The message timer counts down in Update, once per frame.
 			
 			// texMessage
 			GUI.Label(new Rect(0, 0, Screen.width, Screen.height), texMessage);

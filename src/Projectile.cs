@@ -138,8 +138,10 @@ Vector3		sz = transform.localScale;
 
 		Destroy(impact, 3);
 
-		// After the first hit, OnTriggerStay2D deals no further damage.
-		bPayloadSpent = true;
+		// After the first hit, OnTriggerStay2D deals no further damage, unless the projectile
+		// stays: then it deals damage again every DamageEveryThisOften.
+		bPayloadSpent = (DontDestroyOnHit == false);
+		fDeliverPayloadTick = DamageEveryThisOften;
 
 		if (DontDestroyOnHit == false)
 		{

@@ -51,7 +51,7 @@ public class TruckGunManager : MonoBehaviour {
 		foreach (TruckWeapon gun in allGuns)
 		{
 			// Drop a target that has left this gun's arc, then pick the nearest in-arc enemy by
-			// squared distance from the manager.
+			// squared distance from the gun.
 			if (gun.CurrentlyTrackedEnemy != null &&
 			    gun.IsTargetInFiringArc(gun.CurrentlyTrackedEnemy.transform.position) == false)
 			{
@@ -72,7 +72,7 @@ public class TruckGunManager : MonoBehaviour {
 					if (gun.IsTargetInFiringArc(enemy.transform.position) == false)
 						continue;
 
-					Vector3		delta = enemy.transform.position - transform.position;
+					Vector3		delta = enemy.transform.position - gun.transform.position;
 					if (delta.sqrMagnitude < fClosestDistance)
 					{
 						fClosestDistance = delta.sqrMagnitude;

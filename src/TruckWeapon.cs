@@ -42,6 +42,8 @@ public class TruckWeapon : MonoBehaviour {
 	void	Start ()
 	{
 		theGame = GameObject.Find("GameManager").GetComponent<GameManager>();
+
+		ResetBurst();
 	}
 
 	// Update is called once per frame
@@ -63,8 +65,7 @@ public class TruckWeapon : MonoBehaviour {
 	{
 		Fire();
 
-		// iShotsLeftInBurst starts at 0, so the first burst ends at once and ResetBurst loads
-		// ShotsPerBurst for later bursts.
+		// Start and each finished burst load ShotsPerBurst through ResetBurst.
 		iShotsLeftInBurst --;
 
 		if (iShotsLeftInBurst <= 0)
@@ -143,9 +144,8 @@ public class TruckWeapon : MonoBehaviour {
 			return true;
 		}
 
-		// Dot against the target position, not the vector from the gun: any target in the
-		// half-plane the arc faces (relative to the world origin) passes.
-		float		fAngleBetween = Vector3.Dot(vFireArcMainVector, vTargetPosition);
+		// Dot against the vector from the gun: any target in the half-plane the arc faces passes.
+		float		fAngleBetween = Vector3.Dot(vFireArcMainVector, vTargetPosition - transform.position);
 
 		// is the target in the cone basically at all?
 		if (fAngleBetween > 0)

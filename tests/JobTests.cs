@@ -312,8 +312,17 @@ public class JobTests : GameTest
 	public void Targeting_GunsTrackInArcSpreadAddsShotsRocketsDriftThenHome()
 	{
 		Play(Frame);
+		// Nearest to the gun, not to the middle of the truck.
+		Vector3 vGun = Gun("MainGun").transform.position;
+		GameObject nearGun = Place("Enemy_RearBiker", vGun.x, vGun.y + 1.2f);
+		Place("Enemy_RearBiker", vGun.x + 1.5f, vGun.y - 0.6f);
+		Play(2 * Frame);
+		Assert.Same(nearGun, Gun("MainGun").CurrentlyTrackedEnemy);
+		theEnemies.KillAll();
+		Play(Frame);
+
 		theTruck.ActivateMoreTurrets();
-		GameObject biker = Place("Enemy_RearBiker", -2f, 1f);
+		GameObject biker = Place("Enemy_RearBiker", -3f, -2f);
 		Play(2 * Frame);
 		Assert.Same(biker, Gun("ExtraTurret_01").CurrentlyTrackedEnemy);
 		Assert.Null(Gun("ExtraTurret_02").CurrentlyTrackedEnemy);
@@ -338,6 +347,7 @@ public class JobTests : GameTest
 		Assert.True(rocket.vDirection.x < 0f && rocket.fSpeed <= 2f);
 		Play(0.8f);
 		EnemyBase inTheWay = Place("Enemy_RearBiker", rocket.transform.position.x, rocket.transform.position.y).GetComponent<EnemyBase>();
+		inTheWay.iNumWeaponLocksOnMe = 2;
 		Play(0.5f);
 		Assert.Equal(5f, inTheWay.fCurrentHealth);
 		while (rocket.fSpeed < 20f) {
@@ -444,7 +454,7 @@ public class JobTests : GameTest
 				shown.Add(tire.sprite.name);
 			}
 		}
-		Assert.Equal(new[] { "sprite", "tire_1", "tire_2", "tire_0", "tire_1", "tire_2", "tire_0", "tire_1", "tire_2", "tire_0", "tire_1" }, shown.Take(11));
+		Assert.Equal(new[] { "sprite", "tire_0", "tire_1", "tire_2", "tire_0", "tire_1", "tire_2", "tire_0", "tire_1", "tire_2", "tire_0" }, shown.Take(11));
 
 		Place("Enemy_Buggy", 0f, 12f);
 		Play(Frame);
@@ -452,7 +462,7 @@ public class JobTests : GameTest
 		Play(Frame);
 		GameObject explosion = GameObject.Find("Decal_Explosion(Clone)");
 		SpriteRenderer sprite = explosion.GetComponent<SpriteRenderer>();
-		Play(0.3f);
+		Play(0.4f);
 		Assert.True(sprite.enabled);
 		Play(0.2f);
 		Assert.False(sprite.enabled);
