@@ -46,7 +46,7 @@ public class EnemyManager : MonoBehaviour {
 			}
 			
 			// Distance is measured from the caller's location.
-			float fCheckVal = (e.transform.position - vMyLocation).sqrMagnitude;
+			float fCheckVal = vToTarget.sqrMagnitude;
 			if (fCheckVal < fDistBetweenSqr) {
 				fDistBetweenSqr = fCheckVal;
 				closestEnemy = e;
