@@ -1,9 +1,3 @@
-using System;
-using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = UnityEngine.Random;
-
-
 /// <summary>
 /// Swoop phases, entering, holding, then leaving.
 /// </summary>
