@@ -232,7 +232,7 @@ public class WaveManager : MonoBehaviour
             newEvent = new WaveEvent();
             newEvent.ObjectToSpawn = Resources.Load<GameObject>( "Obstacle_SpikeBall" );
             newEvent.RectSpawnArea = new Rect( -4,   12,   8, 8 );
-            newEvent.iNumTimesToSpawn = newEvent.iNumTimesToSpawn = Random.Range( 2, 5 );
+            newEvent.iNumTimesToSpawn = Random.Range( 2, 5 );
             newEvent.fTimeToFire = 5 + i * 2;
             wave3.Add( newEvent );
 
@@ -285,7 +285,7 @@ public class WaveManager : MonoBehaviour
             newEvent.ObjectToSpawn = Resources.Load<GameObject>( "Obstacle_SpikeBall" );
             // A narrower area, x from -1 to 3.
             newEvent.RectSpawnArea = new Rect( -1,   12,   4, 8 );
-            newEvent.iNumTimesToSpawn = newEvent.iNumTimesToSpawn = Random.Range( 3, 6 );
+            newEvent.iNumTimesToSpawn = Random.Range( 3, 6 );
             newEvent.fTimeToFire = 3 + i * 2;
             wave4.Add( newEvent );
 
