@@ -113,9 +113,8 @@ public class TruckGunManager : MonoBehaviour {
 
 		// calculate speed bonus if we hold down fire
 		float	fRatio = (theTruck.fShot_CurrentPower / theTruck.Shot_MaxPower);
-		// Same as fRatio * 4; at 70% power or more it becomes up to 20, so the timer runs up to
-		// 21x real time.
-		float	fGunSpeedBonus = (theTruck.fShot_CurrentPower / theTruck.Shot_MaxPower) * 4;
+		// At 70% power or more it becomes up to 20, so the timer runs up to 21x real time.
+		float	fGunSpeedBonus = fRatio * 4;
 
 		if (fRatio >= 0.7f)
 		{
