@@ -177,9 +177,9 @@ public class PlayerTruck : MonoBehaviour {
 		if (theGame.bShotEngaged)
 			fBoostRecharge *= 4.0f;
 
-		float fBoostDischarge = Time.deltaTime * 0.25f;
+		float fBoostRefill = Time.deltaTime * 0.25f;
 		if (theGame.bShotEngaged)
-			fBoostDischarge *= 4.0f;
+			fBoostRefill *= 4.0f;
 
 		if (fBoost_RechargeTimer > 0)
 		{
@@ -188,7 +188,7 @@ public class PlayerTruck : MonoBehaviour {
 
 		if (fBoost_RechargeTimer <= 0)
 		{
-			fBoost_CurrentPower += fBoostDischarge;
+			fBoost_CurrentPower += fBoostRefill;
 		}
 
 		if (fBoost_CurrentPower > Boost_MaxPower)
